@@ -122,6 +122,7 @@ public static class Engine
 
     static void Physics()
     {
+        // A joint holds its body at its anchor from the connected one, which the host lays out first.
         foreach (var body in All<Rigidbody2D>())
         {
             var joint = body.GetComponent<FixedJoint2D>();

@@ -3,7 +3,7 @@ using UnityEngine;
 public class ObstacleCoordinator : MonoBehaviour
 {
     static float timeLastSignal = -5.0f;
-    static float timeBetweenSignals = 5.0f;
+    static float timeBetweenSignals = maxTimeBetweenSignals;
     static float smallestTimeBetweenSignals = 1.8f;
   
     public const float maxTimeBetweenSignals = 5.0f;
